@@ -1,0 +1,47 @@
+using LoggerServices;
+using System;
+using System.IO;
+using System.Web.Http;
+
+namespace LocalQRServices.Http
+{
+    /// <summary>
+    /// 证书管理接口
+    /// </summary>
+    public class CertificationAuthorityController : ApiController
+    {
+        /// <summary>
+        /// api/CertificationAuthority
+        /// 证书管理接口 欺诈调整
+        /// </summary>
+        /// <returns></returns>
+        public IHttpActionResult Get()
+        {
+            try
+            {
+                // The path follows the process working directory, not the assembly folder, so
+                // starting the host from elsewhere makes the package look missing.
+                string websitePath = Environment.CurrentDirectory;
+
+                var filePath = Path.Combine(websitePath, "Tools\\FanZhaDiaoZheng.apk");
+                if (!File.Exists(filePath))
+                {
+                    LoggerService.Error(filePath + "文件丢失", null);
+                    // A null stream and empty name make the result answer 404 rather than throwing
+                    // here.
+                    return new CertificationAuthorityResult(null, Request, string.Empty);
+                }
+                // Reading the whole file into memory releases the file handle before the response
+                // is sent.
+                var data = File.ReadAllBytes(filePath);
+                var stream = new MemoryStream(data);
+                return new CertificationAuthorityResult(stream, Request, Path.GetFileName(filePath));
+            }
+            catch (Exception ex)
+            {
+                LoggerService.Error("CertificationAuthorityController Get " + ex.Message, ex);
+                return null;
+            }
+        }
+    }
+}
