@@ -49,7 +49,7 @@ namespace Microsoft.Owin.Hosting
                 context.Response.StatusCode = (int)response.StatusCode;
                 var body = response.Content == null ? new byte[0] : await response.Content.ReadAsByteArrayAsync();
                 var headers = response.Content == null ? response.Headers : response.Headers.Concat(response.Content.Headers);
-                foreach (var header in headers.Where(h => h.Key != "Content-Length"))
+                foreach (var header in headers)
                 {
                     context.Response.Headers[header.Key] = string.Join(", ", header.Value);
                 }
