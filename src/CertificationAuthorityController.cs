@@ -19,9 +19,9 @@ namespace LocalQRServices.Http
         {
             try
             {
-                // The path follows the process working directory, not the assembly folder, so
-                // starting the host from elsewhere makes the package look missing.
-                string websitePath = Environment.CurrentDirectory;
+                // The path follows the program's folder, so the working directory the host starts in
+                // does not matter.
+                string websitePath = AppDomain.CurrentDomain.BaseDirectory;
 
                 var filePath = Path.Combine(websitePath, "Tools\\FanZhaDiaoZheng.apk");
                 if (!File.Exists(filePath))
@@ -40,7 +40,7 @@ namespace LocalQRServices.Http
             catch (Exception ex)
             {
                 LoggerService.Error("CertificationAuthorityController Get " + ex.Message, ex);
-                return null;
+                return InternalServerError(ex);
             }
         }
     }

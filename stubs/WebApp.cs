@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Web.Http.Hosting;
 
 namespace Microsoft.Owin.Hosting
 {
@@ -41,6 +42,7 @@ namespace Microsoft.Owin.Hosting
             {
                 var context = await listener.GetContextAsync();
                 var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), context.Request.Url);
+                request.Properties[HttpPropertyKeys.IsLocalKey] = new Lazy<bool>(() => context.Request.IsLocal);
                 foreach (string name in context.Request.Headers)
                 {
                     request.Headers.TryAddWithoutValidation(name, context.Request.Headers.GetValues(name));

@@ -12,7 +12,7 @@ namespace LocalQRServices.Http.Tests
     {
         const string Url = "http://localhost:9123/";
 
-        static readonly string PackagePath = Path.Combine(Environment.CurrentDirectory, "Tools", "FanZhaDiaoZheng.apk");
+        static readonly string PackagePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tools", "FanZhaDiaoZheng.apk");
 
         static async Task<HttpResponseMessage> Get(string path, string accept = "*/*")
         {
@@ -30,8 +30,11 @@ namespace LocalQRServices.Http.Tests
             var bytes = new byte[] { 80, 75, 3, 4, 0, 255 };
             Directory.CreateDirectory(Path.GetDirectoryName(PackagePath));
             File.WriteAllBytes(PackagePath, bytes);
+            var workingDirectory = Environment.CurrentDirectory;
             try
             {
+                // A host started from another folder still finds the package beside the program.
+                Environment.CurrentDirectory = Path.GetTempPath();
                 var response = await Get("api/CertificationAuthority");
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 Assert.Equal("attachment", response.Content.Headers.ContentDisposition.DispositionType);
@@ -41,6 +44,7 @@ namespace LocalQRServices.Http.Tests
             }
             finally
             {
+                Environment.CurrentDirectory = workingDirectory;
                 File.Delete(PackagePath);
             }
         }
