@@ -19,13 +19,13 @@ namespace LocalQRServices.Http
 
         HttpResponseMessage _httpResponseMessage;
 
-        MemoryStream _caStuff;
+        MemoryStream _caData;
 
         string _caFileName;
 
         public CertificationAuthorityResult(MemoryStream data, HttpRequestMessage request, String filename)
         {
-            _caStuff = data;
+            _caData = data;
             _httpRequestMessage = request;
             _caFileName = filename;
         }
@@ -36,7 +36,7 @@ namespace LocalQRServices.Http
             {
                 // Any missing piece, including an empty file name, yields a plain 404 built
                 // without the request.
-                if (_httpRequestMessage == null || _caStuff == null || string.IsNullOrEmpty(_caFileName))
+                if (_httpRequestMessage == null || _caData == null || string.IsNullOrEmpty(_caFileName))
                 {
                     var responseMessageNotFound = new HttpResponseMessage(HttpStatusCode.NotFound);
                     return Task.FromResult(responseMessageNotFound);
@@ -45,7 +45,7 @@ namespace LocalQRServices.Http
                 _httpResponseMessage = _httpRequestMessage.CreateResponse(HttpStatusCode.OK);
                 // The response takes over the memory stream; it is read and disposed when the
                 // content is sent, so one instance serves one response only.
-                _httpResponseMessage.Content = new StreamContent(_caStuff);
+                _httpResponseMessage.Content = new StreamContent(_caData);
                 // Attachment with a file name makes clients save the package instead of displaying
                 // it.
                 _httpResponseMessage.Content.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment");
