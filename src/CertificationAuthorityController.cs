@@ -33,8 +33,7 @@ namespace LocalQRServices.Http
                 }
                 // Reading the whole file into memory releases the file handle before the response
                 // is sent.
-                var data = File.ReadAllBytes(filePath);
-                var stream = new MemoryStream(data);
+                var stream = new MemoryStream(File.ReadAllBytes(filePath));
                 return new CertificationAuthorityResult(stream, Request, Path.GetFileName(filePath));
             }
             catch (Exception ex)

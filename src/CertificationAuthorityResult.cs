@@ -38,8 +38,7 @@ namespace LocalQRServices.Http
                 // without the request.
                 if (_httpRequestMessage == null || _caData == null || string.IsNullOrEmpty(_caFileName))
                 {
-                    var responseMessageNotFound = new HttpResponseMessage(HttpStatusCode.NotFound);
-                    return Task.FromResult(responseMessageNotFound);
+                    return Task.FromResult(new HttpResponseMessage(HttpStatusCode.NotFound));
                 }
 
                 _httpResponseMessage = _httpRequestMessage.CreateResponse(HttpStatusCode.OK);
